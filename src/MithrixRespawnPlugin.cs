@@ -80,8 +80,7 @@ namespace MithrixRespawn
 
                     if (q.bodyInstanceObject)
                     {
-                        EntityStateMachine[] components = q.bodyInstanceObject.GetComponents<EntityStateMachine>();
-                        foreach (EntityStateMachine entityStateMachine in components)
+                        foreach (EntityStateMachine entityStateMachine in q.bodyInstanceObject.GetComponents<EntityStateMachine>())
                         {
                             // Setting the initial state to the main state makes the respawned body
                             // skip its spawn-in animation state and start in its normal state.
