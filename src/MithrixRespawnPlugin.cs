@@ -76,7 +76,7 @@ namespace MithrixRespawn
                     // Three seconds of Immune covers the moment right after the player reappears.
                     q.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 3.0f);
 
-                    GameObject gameObject = LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/HippoRezEffect");
+                    GameObject effectPrefab = LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/HippoRezEffect");
 
                     if (q.bodyInstanceObject)
                     {
@@ -87,9 +87,9 @@ namespace MithrixRespawn
                             entityStateMachine.initialStateType = entityStateMachine.mainStateType;
                         }
 
-                        if (gameObject)
+                        if (effectPrefab)
                         {
-                            EffectManager.SpawnEffect(gameObject, new EffectData
+                            EffectManager.SpawnEffect(effectPrefab, new EffectData
                             {
                                 origin = spawnPoint,
                                 rotation = q.bodyInstanceObject.transform.rotation
