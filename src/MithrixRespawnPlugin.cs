@@ -58,29 +58,29 @@ namespace MithrixRespawn
                         where x.IsDeadAndOutOfLivesServer() && x.teamIndex == TeamIndex.Player
                         select x;
 
-            foreach (CharacterMaster q in query)
+            foreach (CharacterMaster master in query)
             {
                 try
                 {
-                    Vector3 spawnPoint = q.deathFootPosition;
-                    if (q.killedByUnsafeArea)
+                    Vector3 spawnPoint = master.deathFootPosition;
+                    if (master.killedByUnsafeArea)
                     {
                         // A death inside an unsafe area would put the player back in the hazard,
                         // so a safe destination near the death spot is searched; if none is found,
                         // the death spot is used anyway.
-                        spawnPoint = TeleportHelper.FindSafeTeleportDestination(q.deathFootPosition, q.bodyPrefab.GetComponent<CharacterBody>(), RoR2Application.rng) ?? q.deathFootPosition;
+                        spawnPoint = TeleportHelper.FindSafeTeleportDestination(master.deathFootPosition, master.bodyPrefab.GetComponent<CharacterBody>(), RoR2Application.rng) ?? master.deathFootPosition;
                     }
 
                     // Each revived player faces a random yaw between 0 and 360 degrees.
-                    q.Respawn(spawnPoint, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
+                    master.Respawn(spawnPoint, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
                     // Three seconds of Immune covers the moment right after the player reappears.
-                    q.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 3.0f);
+                    master.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 3.0f);
 
                     GameObject effectPrefab = LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/HippoRezEffect");
 
-                    if (q.bodyInstanceObject)
+                    if (master.bodyInstanceObject)
                     {
-                        foreach (EntityStateMachine entityStateMachine in q.bodyInstanceObject.GetComponents<EntityStateMachine>())
+                        foreach (EntityStateMachine entityStateMachine in master.bodyInstanceObject.GetComponents<EntityStateMachine>())
                         {
                             // Setting the initial state to the main state makes the respawned body
                             // skip its spawn-in animation state and start in its normal state.
@@ -92,7 +92,7 @@ namespace MithrixRespawn
                             EffectManager.SpawnEffect(effectPrefab, new EffectData
                             {
                                 origin = spawnPoint,
-                                rotation = q.bodyInstanceObject.transform.rotation
+                                rotation = master.bodyInstanceObject.transform.rotation
                             }, true);
                         }
                     }
